@@ -1196,6 +1196,12 @@ namespace DuplicateSweeper.Properties {
             }
         }
         
+        public static string Size {
+            get {
+                return ResourceManager.GetString("Size", resourceCulture);
+            }
+        }
+        
         public static string SizeOfDuplicateFilesFound {
             get {
                 return ResourceManager.GetString("SizeOfDuplicateFilesFound", resourceCulture);
@@ -1301,6 +1307,12 @@ namespace DuplicateSweeper.Properties {
         public static string TimeElapsedFormat {
             get {
                 return ResourceManager.GetString("TimeElapsedFormat", resourceCulture);
+            }
+        }
+        
+        public static string Title {
+            get {
+                return ResourceManager.GetString("Title", resourceCulture);
             }
         }
         

@@ -1,0 +1,4 @@
+namespace DuplicateSweeper
+{
+	public delegate void DuplicateSearchCompleteEventHandler(object sender, DuplicateSearchCompleteEventArgs e);
+}
