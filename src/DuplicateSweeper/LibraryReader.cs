@@ -71,11 +71,11 @@ namespace DuplicateSweeper
 					if (next)
 					{
 						// parse out the file system path
-						if (line.Contains("<simpleLocation>") && !line.Contains("SkyDrive"))
+						if (line.Contains("<url>") && !line.Contains("SkyDrive"))
 						{
 							// Tags are removed as plain text. Whatever is left is kept only if it
 							// names an existing directory.
-							var results = line.Replace("<simpleLocation>", "").Replace("</url>", "").Trim();
+							var results = line.Replace("<url>", "").Replace("</url>", "").Trim();
 							if (Directory.Exists(results))
 							{
 								directoryList.Add(results);

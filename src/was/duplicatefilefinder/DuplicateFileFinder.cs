@@ -195,9 +195,9 @@ using (BinaryReader reader = new BinaryReader(fs)) {
 
  var filteredFiles = files;
 
- // FileInfo.Extension includes the leading dot and is lowercased here, so entries in
- // ExcludedFileTypes must be lowercase with a dot, such as ".tmp".
- filteredFiles = filteredFiles.Where( file => (file.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden && !ExcludedFileTypes.Contains(file.Extension.ToLower()) );
+ // FileInfo.Extension is compared without its leading dot and lowercased, so entries in
+ // ExcludedFileTypes are lowercase without a dot, such as "tmp".
+ filteredFiles = filteredFiles.Where( file => (file.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden && !ExcludedFileTypes.Contains(file.Extension.TrimStart('.').ToLower()) );
 
  if (IsUsingMinimumFileSize)
  {
