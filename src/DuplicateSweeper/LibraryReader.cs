@@ -19,11 +19,11 @@ namespace DuplicateSweeper
 		{
 			try
 			{
-				// Searches every folder under roaming application data, recursively, for
-				// directories whose names match the pattern.
+				// Searches the Windows folder under roaming application data, recursively, for
+				// directories whose names match the pattern; a pattern can't name parent folders.
 				var libraryDirectories = Directory.GetDirectories(
-					Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-					".*Microsoft\\Windows\\Libraries*",
+					Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft", "Windows"),
+					"Libraries*",
 					SearchOption.AllDirectories);
 				foreach (var libraryDirectory in libraryDirectories)
 				{
