@@ -6,7 +6,8 @@ using System.Windows;
 namespace DuplicateSweeper
 {
 	/// <summary>
-	/// Interaction logic for App.xaml: loads the Preferences at start and saves them at exit.
+	/// Interaction logic for App.xaml: loads the Preferences, shows the main window, and saves the
+	/// Preferences at exit.
 	/// </summary>
 	public partial class App : Application
 	{
@@ -29,6 +30,8 @@ namespace DuplicateSweeper
 			{
 				// A missing or unreadable file leaves the defaults.
 			}
+
+			new MainWindow().Show();
 		}
 
 		private void Application_Exit(object sender, ExitEventArgs e)
