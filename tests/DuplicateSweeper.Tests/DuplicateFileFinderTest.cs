@@ -134,6 +134,34 @@ namespace DuplicateSweeper.Tests
         }
 
         [Fact]
+        public void ASearchWaitingInAHandlerIsNotJoinedByASecondOne()
+        {
+            using (var folder = new TempFolder())
+            using (var entered = new SemaphoreSlim(0))
+            using (var release = new ManualResetEventSlim())
+            using (var complete = new ManualResetEventSlim())
+            {
+                folder.Write("a1.txt", "same");
+                folder.Write("a2.txt", "same");
+                var finder = NewFinder();
+                finder.OnDuplicateProgress += (sender, e) => { entered.Release(); release.Wait(); };
+                finder.OnDuplicateSearchComplete += (sender, e) => complete.Set();
+                var paths = new List<string> { folder.Root };
+
+                finder.SearchForDuplicatesInDirectories(paths);
+                Assert.True(entered.Wait(TimeSpan.FromSeconds(10)));
+                // Once the first search waits in its handler, a second request must not start another.
+                Thread.Sleep(300);
+                finder.SearchForDuplicatesInDirectories(paths);
+                bool secondStarted = entered.Wait(TimeSpan.FromSeconds(1));
+                release.Set();
+
+                Assert.False(secondStarted);
+                Assert.True(complete.Wait(TimeSpan.FromSeconds(10)));
+            }
+        }
+
+        [Fact]
         public void AfterStopNoCompletionIsRaised()
         {
             using (var folder = new TempFolder())

@@ -24,23 +24,26 @@ using System.Threading;
  private long m_SizeOfFilesFound;
  private List<FileInfo> m_DuplicatesFiles;
  private System.Timers.Timer m_Timer;
+ private int m_Reporting;
  public DuplicateFileFinder() {
  ExcludedFileTypes = new List<string>();
  m_Timer = new System.Timers.Timer( 2000 );
  m_Timer.Elapsed += new System.Timers.ElapsedEventHandler( TimerElapsed );}
  /// <summary>
- /// The timer is stopped while reporting and restarted afterwards, so one report finishes before
- /// the next can start.
+ /// A tick that comes while a report still runs is skipped, so one report finishes before the next
+ /// can start. Only the search and Stop start and stop the timer, so it stays stopped after them.
  /// </summary>
  private void TimerElapsed( object sender, System.Timers.ElapsedEventArgs e ) {
- System.Timers.Timer timer = m_Timer;
- if(timer != null) {
- timer.Stop();
+ if(Interlocked.Exchange( ref m_Reporting, 1 ) == 1) {
+ return;
  }
+ try {
  if(OnDuplicateProgress != null) {
  OnDuplicateProgress(this, new DuplicateFindProgressEventArgs( String.Format( Strings.SizeOfDuplicateFilesFound, FileHelper.FormatFileSize( (ulong)m_SizeOfFilesFound ) ) ));
- }
- m_Timer.Start();}
+ }}
+ finally {
+ m_Reporting = 0;
+ }}
  public void SearchForDuplicatesInDirectories( List<string> paths ) {
  if(paths == null) {
  return;
@@ -48,11 +51,11 @@ using System.Threading;
  if(paths.Count == 0) {
  return;
  }
- // Only a running search blocks a new one; a finished or stopped thread is replaced.
+ // A search whose thread is alive blocks a new one, also while it waits in an event handler; a
+ // finished or stopped thread is replaced.
  Thread thread = FindDuplicatesThread;
  if(thread != null) {
- ThreadState threadState = FindDuplicatesThread.ThreadState;
- if(threadState == ThreadState.Running) {
+ if(thread.IsAlive) {
  System.Console.WriteLine( "Thread is Currently Running. Not going to disrupt the currently running threads" );
  return;
  }}
