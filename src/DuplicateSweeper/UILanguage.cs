@@ -26,8 +26,8 @@ namespace DuplicateSweeper
             get
             {
                 // CultureInfo here is this class's property holding the stored culture, not the
-                // type.
-                return CultureInfo.TwoLetterISOLanguageName;
+                // type. Before one is stored, the startup culture is the language in use.
+                return (CultureInfo ?? startupCultureInfo).TwoLetterISOLanguageName;
             }
 
             set

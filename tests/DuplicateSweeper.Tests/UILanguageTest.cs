@@ -14,9 +14,10 @@ namespace DuplicateSweeper.Tests
             CultureInfo formatting = thread.CurrentCulture;
             try
             {
-                // With no culture set, nothing is applied.
+                // With no culture set, nothing is applied and the startup language is read.
                 UILanguage.ApplyToThread(thread);
                 Assert.Same(startup, thread.CurrentUICulture);
+                Assert.Equal(startup.TwoLetterISOLanguageName, UILanguage.TwoLetterISOLanguageName);
 
                 UILanguage.TwoLetterISOLanguageName = "de";
                 UILanguage.ApplyToThread(thread);
