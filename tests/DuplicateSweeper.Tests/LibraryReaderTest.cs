@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Xunit;
 
@@ -29,6 +30,30 @@ namespace DuplicateSweeper.Tests
                 Assert.Equal(new[] { folder.Root }, LibraryReader.ReadLibraryPaths(LibraryFile(folder, folder.Root)));
                 Assert.Null(LibraryReader.ReadLibraryPaths(Path.Combine(folder.Root, "missing.library-ms")));
                 Assert.Null(LibraryReader.ReadLibraryPaths(LibraryFile(folder, Path.Combine(folder.Root, "gone"))));
+            }
+        }
+
+        [Fact]
+        public void FindsTheLibraryFilesUnderApplicationData()
+        {
+            // Under Mono the application-data folder is XDG_CONFIG_HOME.
+            string configHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            using (var folder = new TempFolder())
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder.Root);
+                try
+                {
+                    string library = LibraryFile(folder, folder.Root);
+                    string libraries = Path.Combine(folder.Root, "Microsoft", "Windows", "Libraries");
+                    Directory.CreateDirectory(libraries);
+                    File.Move(library, Path.Combine(libraries, Path.GetFileName(library)));
+
+                    Assert.Equal(new[] { Path.Combine(libraries, "Documents.library-ms") }, LibraryReader.GetLibraries());
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
+                }
             }
         }
     }
