@@ -31,7 +31,7 @@ namespace DuplicateSweeper
 		public const int FOF_ALLOWUNDO = 0x40;
 		public const int FOF_NOCONFIRMATION = 0x0010;
 
-		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto, Pack = 1)]
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
 		public struct SHFILEOPSTRUCT
 		{
 			public IntPtr hwnd;
@@ -88,6 +88,7 @@ namespace DuplicateSweeper
 		{
 			{
 				int filesSkipped = 0;
+				int filesRemoved = 0;
 				IO.DriveInfo[] drives = IO.DriveInfo.GetDrives();
 				string rootPath = GetRootPathForResults(_foldersInSearch);
 				// Descending order puts a subfolder's files before its parent's, since "C:\a\b"
@@ -107,10 +108,12 @@ namespace DuplicateSweeper
 						if (Preferences.IsRemovalPathDefault)
 						{
 							string driveRoot = IO.Directory.GetDirectoryRoot(duplicateFile.FileInfo.FullName);
-							// Drive names are roots such as "E:\", which match GetDirectoryRoot.
-							if (drives.Any(d => d.Name == driveRoot && (d.DriveType == IO.DriveType.Removable || d.DriveType == IO.DriveType.Network)))
+							// Drive names are roots such as "E:\", which match GetDirectoryRoot. A share
+							// path's root, such as "\\server\share", names no drive.
+							if (driveRoot.StartsWith(@"\\") || drives.Any(d => d.Name == driveRoot && (d.DriveType == IO.DriveType.Removable || d.DriveType == IO.DriveType.Network)))
 							{
-								// Removable and network drives have no recycle bin, so the file is skipped.
+								// Removable drives and network drives or shares have no recycle bin, so
+								// the file is skipped.
 								Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => { labelProgressDescription.Content = string.Format(Strings.FileSkippedFormat, ++filesSkipped); }));
 								continue;
 							}
@@ -124,7 +127,7 @@ namespace DuplicateSweeper
 							// Without the extra null it reads past the path.
 							shf.pFrom = duplicateFile.FileInfo.FullName + '\0' + '\0';
 							int ret = SHFileOperation(ref shf);
-							removedOk = true;
+							removedOk = ret == 0;
 						}
 						else
 						{
@@ -226,7 +229,7 @@ namespace DuplicateSweeper
 							}
 						}
 
-						Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => { labelProgressDescription.Content = string.Format(Strings.FilesRecycledFormat, ++filesSkipped, _files.Count); }));
+						Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => { labelProgressDescription.Content = string.Format(Strings.FilesRecycledFormat, removedOk ? ++filesRemoved : filesRemoved, _files.Count); }));
 					}
 				}
 			}
@@ -278,10 +281,10 @@ namespace DuplicateSweeper
 					}
 					else
 					{
-						// A folder that does not start with the common path shrinks it to the
+						// A folder that does not lie within the common path shrinks it to the
 						// shared leading segments. For example, "C:\Data\A" and "C:\Data\B" give
-						// "C:\Data".
-						if (!sfe.FilePath.StartsWith(commonPath))
+						// "C:\Data", and so do "C:\Data\Pic" and "C:\Data\Pictures".
+						if (!(sfe.FilePath + IO.Path.DirectorySeparatorChar).StartsWith(commonPath + IO.Path.DirectorySeparatorChar))
 						{
 							// No root found, only show file listing.
 							var newRootPathParts = new List<string>();
