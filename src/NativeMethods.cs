@@ -10,4 +10,10 @@ internal sealed class NativeMethods
 	/// </summary>
 	[DllImport("shell32.dll")]
 	public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags);
+
+	/// <summary>
+	/// Releases an icon handle, such as the one SHGetFileInfo returns.
+	/// </summary>
+	[DllImport("user32.dll")]
+	public static extern bool DestroyIcon(IntPtr hIcon);
 }

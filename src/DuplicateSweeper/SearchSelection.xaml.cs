@@ -492,6 +492,11 @@ namespace DuplicateSweeper
             {
                 // Unable to load icon.
             }
+            finally
+            {
+                // The bitmap is a copy; the shell's icon handle is released.
+                NativeMethods.DestroyIcon (shinfo.hIcon);
+            }
 
             // Check that the file is not already added.
             if (FoldersToSearch.Any (c => c.FilePath == path))
@@ -574,10 +579,10 @@ namespace DuplicateSweeper
             // Compares whole segments, not raw text. path2 must have fewer segments, and path must
             // start with path2 plus one separator. Example: "C:\Data\Photos" (3 segments) under
             // "C:\Data" (2) gives prefix "C:\Data\", so true. "C:\Database\x" fails that prefix,
-            // so false.
+            // so false. A root such as "C:\" counts as the one segment "C:".
             string[] pathFolders = path.Split(new[] { Path.DirectorySeparatorChar });
 
-            if (path2.Split(new[] { Path.DirectorySeparatorChar }).Length < pathFolders.Length)
+            if (path2.TrimEnd(Path.DirectorySeparatorChar).Split(new[] { Path.DirectorySeparatorChar }).Length < pathFolders.Length)
             {
                 string parentPrefix = path2.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 return path.StartsWith(parentPrefix);
