@@ -54,8 +54,10 @@ namespace DuplicateSweeper
 					{
 						if (Files[0].FileInfo.FullName != null)
 						{
-							var icon = System.Drawing.Icon.ExtractAssociatedIcon(Files[0].FileInfo.FullName);
-							return icon.ToBitmap();
+							using (var icon = System.Drawing.Icon.ExtractAssociatedIcon(Files[0].FileInfo.FullName))
+							{
+								return icon.ToBitmap();
+							}
 						}
 					}
 					catch (Exception) { }

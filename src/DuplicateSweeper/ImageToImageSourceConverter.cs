@@ -37,19 +37,26 @@ namespace DuplicateSweeper
 					return null;
 				}
 				// GetHbitmap is a Bitmap method, so any Image is first copied into a Bitmap.
-				var convertImage = new Bitmap(icon);
-				// The GDI handle is not released by garbage collection and has to be freed with
-				// DeleteObject.
-				var hBitmap = convertImage.GetHbitmap();
-				var wpfImage = Imaging.CreateBitmapSourceFromHBitmap(
-					hBitmap,
-					IntPtr.Zero,
-					Int32Rect.Empty,
-					BitmapSizeOptions.FromEmptyOptions());
-				// CreateBitmapSourceFromHBitmap copies the pixels, so the handle can be freed
-				// right after the call.
-				DeleteObject(hBitmap);
-				return wpfImage;
+				using (var convertImage = new Bitmap(icon))
+				{
+					// The GDI handle is not released by garbage collection and has to be freed with
+					// DeleteObject.
+					var hBitmap = convertImage.GetHbitmap();
+					try
+					{
+						return Imaging.CreateBitmapSourceFromHBitmap(
+							hBitmap,
+							IntPtr.Zero,
+							Int32Rect.Empty,
+							BitmapSizeOptions.FromEmptyOptions());
+					}
+					finally
+					{
+						// CreateBitmapSourceFromHBitmap copies the pixels, so the handle can be
+						// freed right after the call, and is freed also when the call throws.
+						DeleteObject(hBitmap);
+					}
+				}
 			}
 			catch (Exception)
 			{
