@@ -15,19 +15,22 @@ internal sealed class WebTextFetcher
 		{
 			// Any failure, including an HTTP error status, returns null instead of throwing, so
 			// callers must treat null as no result.
-			Stream responseStream = ((HttpWebResponse)((HttpWebRequest)WebRequest.Create(text)).GetResponse()).GetResponseStream();
-			text2 = null;
-			int num;
-			do
+			using (HttpWebResponse response = (HttpWebResponse)((HttpWebRequest)WebRequest.Create(text)).GetResponse())
+			using (Stream responseStream = response.GetResponseStream())
 			{
-				num = responseStream.Read(array, 0, array.Length);
-				if (num != 0)
+				text2 = null;
+				int num;
+				do
 				{
-					text2 = Encoding.ASCII.GetString(array, 0, num);
-					stringBuilder.Append(text2);
+					num = responseStream.Read(array, 0, array.Length);
+					if (num != 0)
+					{
+						text2 = Encoding.ASCII.GetString(array, 0, num);
+						stringBuilder.Append(text2);
+					}
 				}
+				while (num > 0);
 			}
-			while (num > 0);
 		}
 		catch (Exception)
 		{

@@ -47,6 +47,8 @@ namespace DuplicateSweeper
 					OnSearchComplete(this, new DuplicateSearchCompleteEventArgs(_DuplicateGroups, _TotalGroupSize));
 			}
 			SearchWasCancelled = true;
+			_SearchEnded = true;
+			_Timer?.Stop();
 		}
 
 		#endregion 
@@ -56,6 +58,8 @@ namespace DuplicateSweeper
 		#region Variables
 
 		private bool _SearchWasCancelled;
+		// Set on the UI thread when the search completes or is cancelled; the timer then stays stopped.
+		private bool _SearchEnded;
 
 		private List<SearchFolderEntry> _FoldersToSearch;
 		private DuplicateFileFinder _DuplicateFileFinder;
@@ -163,10 +167,9 @@ namespace DuplicateSweeper
 		void _Timer_Elapsed(object sender, ElapsedEventArgs e)
 		{
 			// Stopping the timer while the UI refresh runs keeps ticks from piling up when the UI
-			// thread is busy.
+			// thread is busy. It starts again on the UI thread, unless the search has ended there.
 			_Timer.Stop();
-			Dispatcher.Invoke(DispatcherPriority.Normal,new Action(RefreshProgressBar));
-			_Timer.Start();
+			Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => { RefreshProgressBar(); if (!_SearchEnded) _Timer.Start(); }));
 		}
 
 		void DuplicateFileFinder_OnDuplicateSearchComplete(object sender, EventArgs e)
@@ -182,13 +185,13 @@ namespace DuplicateSweeper
 
 		void DuplicateFileFinder_OnDuplicateFilesFound(object sender, DuplicateFilesFoundEventArgs e)
 		{
-			// Every file in the group counts toward the total, so a group of three 10-byte files
-			// adds 30.
-			e.DuplicateFiles.ToList().ForEach(i => _TotalGroupSize += i.Length);
 			Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
 				{
-					// The list is changed only inside this dispatcher call, on the UI thread,
-					// where SearchCompleted and CancelSearch also read it.
+					// Every file in the group counts toward the total, so a group of three 10-byte
+					// files adds 30.
+					e.DuplicateFiles.ToList().ForEach(i => _TotalGroupSize += i.Length);
+					// The list and the total are changed only inside this dispatcher call, on the
+					// UI thread, where SearchCompleted and CancelSearch also read them.
 					_DuplicateGroups.Add(new DuplicateGroup(e.DuplicateFiles));
 					if (textBlockDisplayResultsSoFar.Visibility != Visibility.Visible)
 						textBlockDisplayResultsSoFar.Visibility = Visibility.Visible;
@@ -209,6 +212,8 @@ namespace DuplicateSweeper
 
 		private void SearchCompleted()
 		{
+			_SearchEnded = true;
+			_Timer?.Stop();
 			OnSearchComplete(this, new DuplicateSearchCompleteEventArgs(_DuplicateGroups, _TotalGroupSize));
 		}
 

@@ -313,10 +313,10 @@ namespace DuplicateSweeper
                 {
                     _DeleteButtonClicked(this, new EventArgs());
                 }
-            }
 
-            // Indicate that the app is deleting files now.
-            _IsDeleting = true;
+                // Indicate that the app is deleting files now.
+                _IsDeleting = true;
+            }
         }
         #endregion UI Events
 
@@ -583,6 +583,8 @@ namespace DuplicateSweeper
                     (selectedGroup as DuplicateGroup).KeepAllFiles();
                 }
             }
+
+            _IsDeleting = false;
         }
 
         /// <summary>
