@@ -6,9 +6,9 @@ namespace DuplicateSweeper.Tests
 {
     public class LibraryReaderTest
     {
-        static string LibraryFile(TempFolder folder, string location)
+        static string LibraryFile(TempFolder folder, string location, string relativePath = "Documents.library-ms")
         {
-            return folder.Write("Documents.library-ms",
+            return folder.Write(relativePath,
                 "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" +
                 "<libraryDescription xmlns=\"http://schemas.microsoft.com/windows/2009/library\">\n" +
                 "  <searchConnectorDescriptionList>\n" +
@@ -43,12 +43,9 @@ namespace DuplicateSweeper.Tests
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder.Root);
                 try
                 {
-                    string library = LibraryFile(folder, folder.Root);
-                    string libraries = Path.Combine(folder.Root, "Microsoft", "Windows", "Libraries");
-                    Directory.CreateDirectory(libraries);
-                    File.Move(library, Path.Combine(libraries, Path.GetFileName(library)));
+                    string library = LibraryFile(folder, folder.Root, Path.Combine("Microsoft", "Windows", "Libraries", "Documents.library-ms"));
 
-                    Assert.Equal(new[] { Path.Combine(libraries, "Documents.library-ms") }, LibraryReader.GetLibraries());
+                    Assert.Equal(new[] { library }, LibraryReader.GetLibraries());
                 }
                 finally
                 {
