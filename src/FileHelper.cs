@@ -11,7 +11,7 @@ internal sealed class FileHelper
 	/// </summary>
 	public static EGroupFileType GetFileGroup(string path)
 	{
-        string[] array = new string[]
+        string[] pictureExtensions = new string[]
         {
             ResourceStrings.xb(34380),
             ResourceStrings.xb(34384),
@@ -23,7 +23,7 @@ internal sealed class FileHelper
             ResourceStrings.xb(33194),
             ResourceStrings.xb(33198)
         };
-        string[] array2 = new string[]
+        string[] musicExtensions = new string[]
         {
             ResourceStrings.xb(33202),
             ResourceStrings.xb(33206),
@@ -33,7 +33,7 @@ internal sealed class FileHelper
             ResourceStrings.xb(33158),
             ResourceStrings.xb(33162)
         };
-        string[] array3 = new string[]
+        string[] archiveExtensions = new string[]
         {
             ResourceStrings.xb(33166),
             ResourceStrings.xb(33170),
@@ -44,7 +44,7 @@ internal sealed class FileHelper
             ResourceStrings.xb(33253),
             ResourceStrings.xb(33257)
         };
-        string[] array4 = new string[]
+        string[] movieExtensions = new string[]
         {
             ResourceStrings.xb(33260),
             ResourceStrings.xb(33264),
@@ -88,7 +88,7 @@ internal sealed class FileHelper
             ResourceStrings.xb(33103),
             ResourceStrings.xb(33107)
         };
-        string[] array5 = new string[]
+        string[] documentExtensions = new string[]
         {
             ResourceStrings.xb(33112),
             ResourceStrings.xb(33116),
@@ -102,13 +102,13 @@ internal sealed class FileHelper
             ResourceStrings.xb(32896),
             ResourceStrings.xb(32900)
         };
-        string[] array6 = new string[]
+        string[] executableExtensions = new string[]
         {
             ResourceStrings.xb(32904),
             ResourceStrings.xb(32908),
             ResourceStrings.xb(32912)
         };
-        string[] array7 = new string[]
+        string[] developmentExtensions = new string[]
         {
             ResourceStrings.xb(32916),
             ResourceStrings.xb(32919),
@@ -130,7 +130,7 @@ internal sealed class FileHelper
             ResourceStrings.xb(32811),
             ResourceStrings.xb(32818)
         };
-        string[] array8 = new string[]
+        string[] webExtensions = new string[]
         {
             ResourceStrings.xb(32825),
             ResourceStrings.xb(32830),
@@ -142,7 +142,7 @@ internal sealed class FileHelper
             ResourceStrings.xb(32789),
             ResourceStrings.xb(32792)
         };
-        string[] array9 = new string[]
+        string[] contactExtensions = new string[]
         {
             ResourceStrings.xb(32796),
             ResourceStrings.xb(32864)
@@ -156,43 +156,40 @@ internal sealed class FileHelper
         // Leading dots are stripped and the result is lowercased, so list entries match only as
         // lowercase text without a dot. A path without an extension gives an empty string and
         // falls through to Other.
-        string text = Path.GetExtension(path).TrimStart(new char[]
-        {
-            '.'
-        }).ToLower();
-        if (Enumerable.Contains<string>(array, text))
+        string extension = Path.GetExtension(path).TrimStart('.').ToLower();
+        if (pictureExtensions.Contains(extension))
         {
             return EGroupFileType.Pictures;
         }
-        if (Enumerable.Contains<string>(array2, text))
+        if (musicExtensions.Contains(extension))
         {
             return EGroupFileType.Music;
         }
-        if (Enumerable.Contains<string>(array3, text))
+        if (archiveExtensions.Contains(extension))
         {
             return EGroupFileType.Archives;
         }
-        if (Enumerable.Contains<string>(array4, text))
+        if (movieExtensions.Contains(extension))
         {
             return EGroupFileType.Movies;
         }
-        if (Enumerable.Contains<string>(array5, text))
+        if (documentExtensions.Contains(extension))
         {
             return EGroupFileType.Documents;
         }
-        if (Enumerable.Contains<string>(array6, text))
+        if (executableExtensions.Contains(extension))
         {
             return EGroupFileType.Executables;
         }
-        if (Enumerable.Contains<string>(array7, text))
+        if (developmentExtensions.Contains(extension))
         {
             return EGroupFileType.Development;
         }
-        if (Enumerable.Contains<string>(array8, text))
+        if (webExtensions.Contains(extension))
         {
             return EGroupFileType.Web;
         }
-        if (Enumerable.Contains<string>(array9, text))
+        if (contactExtensions.Contains(extension))
         {
             return EGroupFileType.Contacts;
         }
@@ -206,33 +203,31 @@ internal sealed class FileHelper
 	/// </summary>
 	public static string FormatFileSize(ulong size)
 	{
-        string text;
+        string formattedSize;
         // Zero returns its own fixed string and never reaches the byte branch.
         if (size == 0uL)
         {
             return ResourceStrings.xb(32872);
         }
-        // 1073741824 is 1024 cubed. The constant is positive, so the cast to ulong below keeps its
-        // value.
-        long num = 1073741824L;
-        if (size >= (ulong)num)
+        // 1073741824 is 1024 cubed.
+        if (size >= 1073741824uL)
         {
             // 1.07374182E+09f is the float form of 2^30, which a float holds exactly.
-            text = string.Format(ResourceStrings.xb(32877), (float)size / 1.07374182E+09f);
+            formattedSize = string.Format(ResourceStrings.xb(32877), (float)size / 1.07374182E+09f);
         }
         else if (size >= 1048576uL)
         {
-            text = string.Format(ResourceStrings.xb(32889), (float)size / 1048576f);
+            formattedSize = string.Format(ResourceStrings.xb(32889), (float)size / 1048576f);
         }
         else if (size >= 1024uL)
         {
-            text = string.Format(ResourceStrings.xb(32834), (float)size / 1024f);
+            formattedSize = string.Format(ResourceStrings.xb(32834), (float)size / 1024f);
         }
         else
         {
             // Sizes under 1024 print the exact whole byte count with no decimals.
-            text = Convert.ToString(size) + ResourceStrings.xb(32843);
+            formattedSize = Convert.ToString(size) + ResourceStrings.xb(32843);
         }
-        return text;
+        return formattedSize;
     }
 }

@@ -7,29 +7,26 @@ internal sealed class WebTextFetcher
 {
 	public static string FetchText()
 	{
-		string text = ResourceStrings.xb(34355);
+		string url = ResourceStrings.xb(34355);
 		StringBuilder stringBuilder = new StringBuilder();
-		byte[] array = new byte[8192];
-		string text2;
+		byte[] buffer = new byte[8192];
 		try
 		{
 			// Any failure, including an HTTP error status, returns null instead of throwing, so
 			// callers must treat null as no result.
-			using (HttpWebResponse response = (HttpWebResponse)((HttpWebRequest)WebRequest.Create(text)).GetResponse())
+			using (HttpWebResponse response = (HttpWebResponse)((HttpWebRequest)WebRequest.Create(url)).GetResponse())
 			using (Stream responseStream = response.GetResponseStream())
 			{
-				text2 = null;
-				int num;
+				int bytesRead;
 				do
 				{
-					num = responseStream.Read(array, 0, array.Length);
-					if (num != 0)
+					bytesRead = responseStream.Read(buffer, 0, buffer.Length);
+					if (bytesRead != 0)
 					{
-						text2 = Encoding.ASCII.GetString(array, 0, num);
-						stringBuilder.Append(text2);
+						stringBuilder.Append(Encoding.ASCII.GetString(buffer, 0, bytesRead));
 					}
 				}
-				while (num > 0);
+				while (bytesRead > 0);
 			}
 		}
 		catch (Exception)

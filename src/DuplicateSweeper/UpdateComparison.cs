@@ -10,18 +10,15 @@ namespace DuplicateSweeper
 		{
             try
             {
-                int Major = assem.GetName().Version.Major;
-                string text = Major.ToString() + ResourceStrings.xb(34371) + string.Format(ResourceStrings.xb(34373), assem.GetName().Version.Minor);
-                string text2 = WebTextFetcher.FetchText();
-                if (text2 == null)
+                string installedVersion = assem.GetName().Version.Major.ToString() + ResourceStrings.xb(34371) + string.Format(ResourceStrings.xb(34373), assem.GetName().Version.Minor);
+                string availableVersion = WebTextFetcher.FetchText();
+                if (availableVersion == null)
                 {
                     return false;
                 }
                 // Both strings are parsed with the current culture's number format. A parse error
                 // falls into the catch and reports no update.
-                double num = Convert.ToDouble(text2);
-                double num2 = Convert.ToDouble(text);
-                if (num > num2)
+                if (Convert.ToDouble(availableVersion) > Convert.ToDouble(installedVersion))
                 {
                     return true;
                 }
