@@ -12,7 +12,7 @@ internal sealed class Fnv1aHasher
             for (int i = 0; i < text.Length; i++)
             {
                 // Mixes whole UTF-16 chars, not bytes.
-                hash = ((uint)text[i] ^ hash) * 16777619;
+                hash = (text[i] ^ hash) * 16777619;
             }
         }
         return hash;

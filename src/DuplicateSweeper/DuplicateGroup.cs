@@ -266,7 +266,7 @@ namespace DuplicateSweeper
 				// OrderBy is stable, so files with equal times keep their list order, and the
 				// earliest of them is the one kept.
 				SetRemoveFlagsByOrder(_files.OrderByDescending(p => p.FileInfo.CreationTime));
-				PropertyChangedHandler();
+				ClearMarksWhenAllMarked();
 			}
 		}
 
@@ -278,7 +278,7 @@ namespace DuplicateSweeper
 			if (_files != null)
 			{
 				SetRemoveFlagsByOrder(_files.OrderBy(p => p.FileInfo.CreationTime));
-				PropertyChangedHandler();
+				ClearMarksWhenAllMarked();
 			}
 		}
 
@@ -290,7 +290,7 @@ namespace DuplicateSweeper
 			if (_files != null)
 			{
 				SetRemoveFlagsByOrder(_files.OrderByDescending(p => p.FileInfo.LastWriteTime));
-				PropertyChangedHandler();
+				ClearMarksWhenAllMarked();
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace DuplicateSweeper
 			if (_files != null)
 			{
 				SetRemoveFlagsByOrder(_files.OrderBy(p => p.FileInfo.LastWriteTime));
-				PropertyChangedHandler();
+				ClearMarksWhenAllMarked();
 			}
 		}
 
@@ -315,16 +315,16 @@ namespace DuplicateSweeper
 			// True once one file has been kept. The first file in the given order is kept and
 			// every later one is marked. For example, the order C, A, B keeps C and marks A and B.
 			// An empty sequence changes nothing.
-			bool first = false;
+			bool oneKept = false;
 			foreach (var file in list)
 			{
-				if (first)
+				if (oneKept)
 				{
 					file.IsMarkedRemove = true;
 					continue;
 				}
 				file.IsMarkedRemove = false;
-				first = true;
+				oneKept = true;
             }
 		}
 
@@ -340,7 +340,7 @@ namespace DuplicateSweeper
 		/// <summary>
 		/// Clears the remove marks when every file is marked for removal.
 		/// </summary>
-		private void PropertyChangedHandler()
+		private void ClearMarksWhenAllMarked()
 		{
 			// A group must never end with every copy marked. If it does, all marks are cleared
 			// rather than one copy being kept.

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Windows.Media;
 
 namespace DuplicateSweeper
@@ -98,7 +97,7 @@ namespace DuplicateSweeper
 				};
 			}
 			// The index wraps after the 13th entry, so the 14th category starts again at White.
-			if (_getColorIndex >= m_colorsArray.ToArray().Count())
+			if (_getColorIndex >= m_colorsArray.Length)
 			{
 				// reset
 				_getColorIndex = 0;

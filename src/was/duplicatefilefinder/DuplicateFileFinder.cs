@@ -243,9 +243,8 @@ using (BinaryReader reader = new BinaryReader(fs)) {
  private void SearchForDuplicates() {
  m_SizeOfFilesFound = 0;
  m_DuplicatesFiles = new List<FileInfo>();
- List<string> exclTypes = ExcludedFileTypes;
  // The file filter calls ExcludedFileTypes.Contains, so it must not be null.
- if(exclTypes == null) {
+ if(ExcludedFileTypes == null) {
  ExcludedFileTypes = new List<string>();
 }
  foreach(string value in m_Paths) {
@@ -262,7 +261,7 @@ using (BinaryReader reader = new BinaryReader(fs)) {
  SearchForDuplicatesByContent(m_DuplicatesFiles);
  break;
  case EDuplicateSearchType.FileName:
- SearchForDuplicateByNameNSize(m_DuplicatesFiles);
+ SearchForDuplicatesByName(m_DuplicatesFiles);
  break;
 }
 m_Timer.Stop();
@@ -281,7 +280,7 @@ m_Timer.Stop();
  var probableDuplicates = files.GroupBy(file => new SizeKey<long>(file == null ? rand.Next(int.MinValue, 0) : file.Length)).Where(group => group.Count() > 1)
 .SelectMany(groupBySize => groupBySize.GroupBy(file => this.CalculateMD5Hash(file)).Where(group => group.Count() > 1)) //Fast MD5 for files of exact same size
 .SelectMany(groupByMD5 => groupByMD5.GroupBy(file => CalculateSHA1Hash(file)).Where(group => group.Count() > 1))
-.Where(groupBySSHA1 => AreFilesTheSame(groupBySSHA1)) //if sha1 and md5 is same, it is very unliky that they wont be the same content
+.Where(groupBySHA1 => AreFilesTheSame(groupBySHA1)) //if sha1 and md5 is same, it is very unliky that they wont be the same content
 ;
  try {
  // The query is lazy, so hashing and comparing happen while this loop runs, and the stop check
@@ -300,7 +299,7 @@ m_Timer.Stop();
 }}}
  catch(System.InvalidOperationException) {
 }}
- private void SearchForDuplicateByNameNSize(List<FileInfo> files) {
+ private void SearchForDuplicatesByName(List<FileInfo> files) {
  Random rand = new Random();
  var probableDuplicates = files.GroupBy(file => new NameKey<string>(file == null ? rand.Next(int.MinValue, 0).ToString() : file.Name)).Where(group => group.Count() > 1);
  try {
