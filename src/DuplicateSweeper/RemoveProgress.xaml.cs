@@ -68,7 +68,7 @@ namespace DuplicateSweeper
 			_stopProcessing = false;
 			_files = files;
 			_foldersInSearch = foldersInSearch;
-			_backgroundThread = new Thread(RestoreFiles);
+			_backgroundThread = new Thread(RemoveFiles);
 			UILanguage.ApplyToThread(_backgroundThread);
 			_backgroundThread.Start();
 		}
@@ -84,7 +84,7 @@ namespace DuplicateSweeper
 
 		#endregion
 
-		private void RestoreFiles()
+		private void RemoveFiles()
 		{
 			{
 				int filesSkipped = 0;

@@ -79,7 +79,7 @@ namespace DuplicateSweeper
 			try
 			{
 				// If the image fails to load, the icon stays empty and the panel still works.
-				pictureBoxIcon.Image = (System.Drawing.Image)DuplicateSweeper.Properties.Resources.ResourceBitmap;
+				pictureBoxIcon.Image = DuplicateSweeper.Properties.Resources.ResourceBitmap;
 			}
 			catch (Exception)
 			{
@@ -131,7 +131,6 @@ namespace DuplicateSweeper
 
 		private void DoSearch()
 		{
-			List<string> searchExtensions = Preferences.ExcludedFileTypes;
 			_DuplicateGroups = new List<DuplicateGroup>();
 
 			// The finder and its handlers are set up once and reused, so later searches don't
@@ -152,7 +151,7 @@ namespace DuplicateSweeper
 			_DuplicateFileFinder.SearchForFileTypeOnly = Preferences.SearchForFileTypeOnly;
 			// A missing file-type set becomes an empty one.
 			_DuplicateFileFinder.FileTypesToSearchFor = Preferences.FileTypesToSearchFor ?? new HashSet<string>();
-			_DuplicateFileFinder.ExcludedFileTypes = searchExtensions;
+			_DuplicateFileFinder.ExcludedFileTypes = Preferences.ExcludedFileTypes;
 			
 			_DuplicateFileFinder.SearchForDuplicatesInDirectories(_FoldersToSearch.Select(e => e.FilePath).ToList());
 			_StartTimestamp = DateTime.Now;

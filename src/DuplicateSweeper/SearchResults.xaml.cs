@@ -31,11 +31,11 @@ namespace DuplicateSweeper
             {
                  _DuplicateGroups = value; 
 
-                 TotalDeletedBytes = 0;
+                 _TotalDuplicateBytes = 0;
 
                  // The total is summed from the groups, for example groups of 3 MB and 5 MB give 8
                  // MB. It feeds the "All" category and the status line.
-                 _DuplicateGroups.ForEach(duplicateGroup => TotalDeletedBytes += duplicateGroup.GroupByteSize); // Calculate total deleted bytes to date.
+                 _DuplicateGroups.ForEach(duplicateGroup => _TotalDuplicateBytes += duplicateGroup.GroupByteSize); // Calculate total duplicate bytes.
 
                  _DuplicateGroups.ForEach(duplicateGroup =>
                  {
@@ -60,7 +60,7 @@ namespace DuplicateSweeper
                  LoadChartAndCategDetails();
             }
         }
-        long TotalDeletedBytes = 0;
+        long _TotalDuplicateBytes = 0;
 
         System.Timers.Timer _SetDataContextTimer;
 
@@ -185,7 +185,7 @@ namespace DuplicateSweeper
             // The list from the event args is used as is, so marking files here changes that same
             // list. The total is also taken from the args rather than summed.
             this._DuplicateGroups = dscea.DuplicateGroups;
-            TotalDeletedBytes = dscea.TotalDuplicateBytes;
+            _TotalDuplicateBytes = dscea.TotalDuplicateBytes;
 
             if (Preferences.ShowSearchResultsTutorial)
             {
@@ -337,7 +337,7 @@ namespace DuplicateSweeper
 
             // "All" is added on the UI thread before the worker starts, so it is always first.
             // Index 0 at the selection step depends on this.
-            _DuplicateCategories.Add(new DuplicateGroupCategory() { TotalDuplicateBytes = TotalDeletedBytes, GroupFileType = EGroupFileType.All });
+            _DuplicateCategories.Add(new DuplicateGroupCategory() { TotalDuplicateBytes = _TotalDuplicateBytes, GroupFileType = EGroupFileType.All });
 
             _SetDataContextThread.Start();
         }
@@ -394,7 +394,7 @@ namespace DuplicateSweeper
                 this.duplicateCategoriesListBox.SelectedIndex = 0;
                 this.duplicateGroupListBox.SelectedIndex = 0;
 
-                labelStatus.Content = String.Format(Properties.Strings.FoundDuplicatesTakingDiskSpaceFormat, intTotalDuplicatesCount, FileHelper.FormatFileSize((ulong)TotalDeletedBytes));
+                labelStatus.Content = String.Format(Properties.Strings.FoundDuplicatesTakingDiskSpaceFormat, intTotalDuplicatesCount, FileHelper.FormatFileSize((ulong)_TotalDuplicateBytes));
 
                 // The chart is filled one second later from a timer thread. The handler stops the
                 // timer, so it runs only once.

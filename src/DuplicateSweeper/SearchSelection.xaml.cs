@@ -220,7 +220,7 @@ namespace DuplicateSweeper
         }
 
         /// <summary>
-        /// Handles <see cref="FolderSelection"/> drag over event.
+        /// Handles <see cref="SearchSelection"/> drag over event.
         /// </summary>
         /// <param name="sender"> The sender. </param>
         /// <param name="e"> The e. </param>
@@ -340,14 +340,10 @@ namespace DuplicateSweeper
 
             // OriginalSource is the clicked CheckBox. A box with a null Tag changes nothing but
             // the modified flag.
-            CheckBox source = e.OriginalSource as CheckBox;
+            CheckBox checkbox = e.OriginalSource as CheckBox;
 
-            CheckBox checkbox = null;
-
-            if (source != null)
+            if (checkbox != null)
             {
-                checkbox = source;
-
                 if (checkbox.Tag != null)
                 {
                     if (checkbox.Tag.GetType () == typeof(SearchFolderEntry))
@@ -406,7 +402,7 @@ namespace DuplicateSweeper
         }
 
         /// <summary>
-        /// Handles <see cref="FolderSelection"/> key up event allowing delete key to remove selected folders.
+        /// Handles <see cref="SearchSelection"/> key up event allowing delete key to remove selected folders.
         /// </summary>
         /// <param name="sender"> The sender. </param>
         /// <param name="e"> The e. </param>
@@ -448,7 +444,7 @@ namespace DuplicateSweeper
 			{
 				// A shortcut is replaced by its target, so the checks below apply to the target. A
 				// FileLoadException rejects the item.
-				if (Path.GetExtension (path).ToString () == ".lnk")
+				if (Path.GetExtension (path) == ".lnk")
 				{
 					Shell shell = new Shell ();
 					string folder = Path.GetFullPath (path);
@@ -572,19 +568,19 @@ namespace DuplicateSweeper
         /// Checks whether the specified folder is a subfolder of another folder.
         /// </summary>
         /// <param name="path"> The path of a folder. </param>
-        /// <param name="path2"> The path of a different folder. </param>
-        /// <returns> True is <paramref name="path"/> is the path of a subfolder of <paramref name="path2"/>; otherwise, false. </returns>
-        private bool IsSubfolder(string path, string path2)
+        /// <param name="parentPath"> The path of a different folder. </param>
+        /// <returns> True is <paramref name="path"/> is the path of a subfolder of <paramref name="parentPath"/>; otherwise, false. </returns>
+        private bool IsSubfolder(string path, string parentPath)
         {
-            // Compares whole segments, not raw text. path2 must have fewer segments, and path must
-            // start with path2 plus one separator. Example: "C:\Data\Photos" (3 segments) under
-            // "C:\Data" (2) gives prefix "C:\Data\", so true. "C:\Database\x" fails that prefix,
-            // so false. A root such as "C:\" counts as the one segment "C:".
+            // Compares whole segments, not raw text. parentPath must have fewer segments, and path
+            // must start with parentPath plus one separator. Example: "C:\Data\Photos" (3 segments)
+            // under "C:\Data" (2) gives prefix "C:\Data\", so true. "C:\Database\x" fails that
+            // prefix, so false. A root such as "C:\" counts as the one segment "C:".
             string[] pathFolders = path.Split(new[] { Path.DirectorySeparatorChar });
 
-            if (path2.TrimEnd(Path.DirectorySeparatorChar).Split(new[] { Path.DirectorySeparatorChar }).Length < pathFolders.Length)
+            if (parentPath.TrimEnd(Path.DirectorySeparatorChar).Split(new[] { Path.DirectorySeparatorChar }).Length < pathFolders.Length)
             {
-                string parentPrefix = path2.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                string parentPrefix = parentPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                 return path.StartsWith(parentPrefix);
             }
 
