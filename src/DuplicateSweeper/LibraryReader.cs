@@ -57,7 +57,7 @@ namespace DuplicateSweeper
 			{
 				var directoryList = new List<string>();
 				var lines = File.ReadAllLines(libraryPath);
-				bool next = false;
+				bool insideConnector = false;
 				foreach (var line in lines)
 				{
 					// The file is read line by line, so a tag and its value must sit on the same
@@ -65,27 +65,27 @@ namespace DuplicateSweeper
 					// examined.
 					if (line.Contains("<searchConnectorDescription "))
 					{
-						next = true;
+						insideConnector = true;
 						continue;
 					}
-					if (next)
+					if (insideConnector)
 					{
 						// parse out the file system path
 						if (line.Contains("<url>") && !line.Contains("SkyDrive"))
 						{
 							// Tags are removed as plain text. Whatever is left is kept only if it
 							// names an existing directory.
-							var results = line.Replace("<url>", "").Replace("</url>", "").Trim();
-							if (Directory.Exists(results))
+							var folderPath = line.Replace("<url>", "").Replace("</url>", "").Trim();
+							if (Directory.Exists(folderPath))
 							{
-								directoryList.Add(results);
+								directoryList.Add(folderPath);
 							}
 						}
 						// stop when you find the close
 						if (line.Contains("</searchConnectorDescription"))
 						{
 							// don't get the other stuff in the library
-							next = false;
+							insideConnector = false;
 						}
 					}
 				}
