@@ -32,9 +32,9 @@ namespace DuplicateSweeper
 		private string _formattedTotalDuplicateBytes;
 
 		/// <summary>
-		/// The get color index
+		/// The index of the next category color
 		/// </summary>
-		private static int _getColorIndex;
+		private static int _nextColorIndex;
 
 		/// <summary>
 		/// The category solid color
@@ -97,14 +97,14 @@ namespace DuplicateSweeper
 				};
 			}
 			// The index wraps after the 13th entry, so the 14th category starts again at White.
-			if (_getColorIndex >= m_colorsArray.Length)
+			if (_nextColorIndex >= m_colorsArray.Length)
 			{
 				// reset
-				_getColorIndex = 0;
+				_nextColorIndex = 0;
 			}
 			// The counter is shared by every instance, so colours follow construction order. Call
 			// ResetCategoryColorIndex before building a new set so it starts again at White.
-			CategorySolidColor = m_colorsArray[_getColorIndex++];
+			CategorySolidColor = m_colorsArray[_nextColorIndex++];
 		}
 
 		/// <summary>
@@ -112,7 +112,7 @@ namespace DuplicateSweeper
 		/// </summary>
 		public static void ResetCategoryColorIndex()
 		{
-			_getColorIndex = 0;
+			_nextColorIndex = 0;
 		}
 		#endregion
 

@@ -62,7 +62,7 @@ namespace DuplicateSweeper
         }
         long _TotalDuplicateBytes = 0;
 
-        System.Timers.Timer _SetDataContextTimer;
+        System.Timers.Timer _PrepareChartTimer;
 
         ObservableCollection<DuplicateGroupCategory> _DuplicateCategories;
 
@@ -133,7 +133,7 @@ namespace DuplicateSweeper
             set { _IsDeleting = value; }
         }
 
-        Thread _SetDataContextThread;
+        Thread _PrepareCategoriesThread;
 
         SearchResultsTutorialWindow _SearchResultsTutorialWindow;
         #endregion Properties
@@ -331,15 +331,15 @@ namespace DuplicateSweeper
             // again.
             DuplicateGroupCategory.ResetCategoryColorIndex();
 
-            _SetDataContextThread = new Thread(new ThreadStart(PrepareChartAndCategoryDetails));
+            _PrepareCategoriesThread = new Thread(new ThreadStart(PrepareChartAndCategoryDetails));
             // Text built on the worker thread, such as category titles, then uses the UI language.
-            UILanguage.ApplyToThread(_SetDataContextThread);
+            UILanguage.ApplyToThread(_PrepareCategoriesThread);
 
             // "All" is added on the UI thread before the worker starts, so it is always first.
             // Index 0 at the selection step depends on this.
             _DuplicateCategories.Add(new DuplicateGroupCategory() { TotalDuplicateBytes = _TotalDuplicateBytes, GroupFileType = EGroupFileType.All });
 
-            _SetDataContextThread.Start();
+            _PrepareCategoriesThread.Start();
         }
 
         /// <summary>
@@ -398,9 +398,9 @@ namespace DuplicateSweeper
 
                 // The chart is filled one second later from a timer thread. The handler stops the
                 // timer, so it runs only once.
-                _SetDataContextTimer = new System.Timers.Timer(1000);
-                _SetDataContextTimer.Elapsed += new ElapsedEventHandler(PrepareChart);
-                _SetDataContextTimer.Start();
+                _PrepareChartTimer = new System.Timers.Timer(1000);
+                _PrepareChartTimer.Elapsed += new ElapsedEventHandler(PrepareChart);
+                _PrepareChartTimer.Start();
             }));
             #endregion Dispatch Code
         }
@@ -412,7 +412,7 @@ namespace DuplicateSweeper
         {
             // Elapsed is raised on a thread-pool thread every interval until stopped. It is
             // stopped first so the chart is set only once.
-            _SetDataContextTimer.Stop();
+            _PrepareChartTimer.Stop();
 
             // The query is deferred. It is enumerated when the chart reads DataSource inside the
             // Invoke below, so the collection is read on the UI thread. "All" is left out so the

@@ -22,7 +22,7 @@ using System.Threading;
  private List<string> m_Paths;
  private volatile bool m_Stop;
  private long m_SizeOfFilesFound;
- private List<FileInfo> m_DuplicatesFiles;
+ private List<FileInfo> m_FoundFiles;
  private System.Timers.Timer m_Timer;
  private int m_Reporting;
  public DuplicateFileFinder() {
@@ -74,10 +74,10 @@ UILanguage.ApplyToThread(FindDuplicatesThread);
  using (FileStream fs = file.OpenRead())
 using (BinaryReader reader = new BinaryReader(fs)) {
  // Files in a group have equal size, so for files under 500 bytes this reads the whole file.
- byte[] temp = reader.ReadBytes( maxNumberOfBytes );
+ byte[] firstBytes = reader.ReadBytes( maxNumberOfBytes );
  System.Text.StringBuilder hash = new System.Text.StringBuilder();
  using (MD5 md5 = new MD5CryptoServiceProvider()) {
- byte[] hashResult = md5.ComputeHash( temp );
+ byte[] hashResult = md5.ComputeHash( firstBytes );
  for(int index = 0; index < hashResult.Length; index++) {
  hash.Append( hashResult[index].ToString( "X2" ) );
  }}
@@ -223,16 +223,16 @@ using (BinaryReader reader = new BinaryReader(fs)) {
 
 
  try {
- if(filteredFiles != null && m_DuplicatesFiles != null) {
+ if(filteredFiles != null && m_FoundFiles != null) {
  foreach(FileInfo file in filteredFiles) {
  if(file != null) {
- m_DuplicatesFiles.Add( file );
+ m_FoundFiles.Add( file );
  }}
 }}
  catch(Exception) {
 }
  if(OnDuplicateProgress != null && !m_Stop) {
- OnDuplicateProgress(this, new DuplicateFindProgressEventArgs( String.Format( Strings.FoundFilesFormat, m_DuplicatesFiles.Count ) ));
+ OnDuplicateProgress(this, new DuplicateFindProgressEventArgs( String.Format( Strings.FoundFilesFormat, m_FoundFiles.Count ) ));
 }
  foreach(DirectoryInfo child in directory.GetDirectories()) {
  if(m_Stop) {
@@ -242,7 +242,7 @@ using (BinaryReader reader = new BinaryReader(fs)) {
 }}
  private void SearchForDuplicates() {
  m_SizeOfFilesFound = 0;
- m_DuplicatesFiles = new List<FileInfo>();
+ m_FoundFiles = new List<FileInfo>();
  // The file filter calls ExcludedFileTypes.Contains, so it must not be null.
  if(ExcludedFileTypes == null) {
  ExcludedFileTypes = new List<string>();
@@ -250,7 +250,7 @@ using (BinaryReader reader = new BinaryReader(fs)) {
  foreach(string value in m_Paths) {
  RecurseFilesInDirectories( new DirectoryInfo( value ) );
 }
- if(m_DuplicatesFiles != null && m_DuplicatesFiles.Count > 0) {
+ if(m_FoundFiles != null && m_FoundFiles.Count > 0) {
  if(OnDuplicateProgress != null) {
  OnDuplicateProgress(this, new DuplicateFindProgressEventArgs( Strings.LookingForDuplicates ));
 } // looking for duplicates
@@ -258,10 +258,10 @@ using (BinaryReader reader = new BinaryReader(fs)) {
  switch (Preferences.DuplicateSearchType)
  {
  case EDuplicateSearchType.Content:
- SearchForDuplicatesByContent(m_DuplicatesFiles);
+ SearchForDuplicatesByContent(m_FoundFiles);
  break;
  case EDuplicateSearchType.FileName:
- SearchForDuplicatesByName(m_DuplicatesFiles);
+ SearchForDuplicatesByName(m_FoundFiles);
  break;
 }
 m_Timer.Stop();
