@@ -577,10 +577,11 @@ namespace DuplicateSweeper
             // under "C:\Data" (2) gives prefix "C:\Data\", so true. "C:\Database\x" fails that
             // prefix, so false. A root such as "C:\" counts as the one segment "C:".
             string[] pathFolders = path.Split(new[] { Path.DirectorySeparatorChar });
+            string parentFolder = parentPath.TrimEnd(Path.DirectorySeparatorChar);
 
-            if (parentPath.TrimEnd(Path.DirectorySeparatorChar).Split(new[] { Path.DirectorySeparatorChar }).Length < pathFolders.Length)
+            if (parentFolder.Split(new[] { Path.DirectorySeparatorChar }).Length < pathFolders.Length)
             {
-                string parentPrefix = parentPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                string parentPrefix = parentFolder + Path.DirectorySeparatorChar;
                 return path.StartsWith(parentPrefix);
             }
 
